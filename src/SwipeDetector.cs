@@ -4,6 +4,9 @@ using UnityEngine.UI;
 
 public class SwipeDetector : MonoBehaviour
 {
+    // Parsed from the stored texts "SWIPE" and "TOUCH".
+    public enum InputType { SWIPE, TOUCH }
+
     [SerializeField]
     private float minDistanceForSwipe = 20f;
 
@@ -28,17 +31,19 @@ public class SwipeDetector : MonoBehaviour
     private void OnEnable()
     {
         UIInput.OnDropdownValueChanged += GetInputType;
+        SettingsController.OnDropdownValueChanged += GetInputType;
         UIController.OnMenuLoaded += MenuState;
         UIController.OnGameLoaded += GameState;
-        GameManager.OnLevelLoad += GetInputSens;
+        UIController.OnLevelLoad += GetInputSens;
     }
 
     private void OnDisable()
     {
         UIInput.OnDropdownValueChanged -= GetInputType;
+        SettingsController.OnDropdownValueChanged -= GetInputType;
         UIController.OnMenuLoaded -= MenuState;
         UIController.OnGameLoaded -= GameState;
-        GameManager.OnLevelLoad -= GetInputSens;
+        UIController.OnLevelLoad -= GetInputSens;
     }
 
 	private void Start()

@@ -48,10 +48,12 @@ public class TutorialManager : MonoBehaviour
     }
 
 
-  void SkipTutorial()
+    // Tutorial's skip button
+    public void SkipTutorial()
     {
         Tutorial.SetActive(false);
         MainMenu.SetActive(true);   
+        DataController.Instance.SaveData("firstLaunch", 1);
     }
 
 

@@ -138,7 +138,7 @@ public class UIController : MonoBehaviour
         {
             // Only the tips for the active input type are shown and faded; the other pair is
             // hidden at once.
-            if (SwipeDetector.inputType == SwipeDetector.InputType.Touch)
+            if (SwipeDetector.inputType == SwipeDetector.InputType.TOUCH)
             {
                 leftSwipeTips.gameObject.SetActive(false);
                 rightSwipeTips.gameObject.SetActive(false);
@@ -160,11 +160,12 @@ public class UIController : MonoBehaviour
 
     public void LoadLevel()
     {
-        // LoadScene finishes on the next frame, so the event, reset, music and quest start below
-        // run while the current scene is still loaded.
+        // LoadScene finishes on the next frame, so the reset, event, music and quest start below
+        // run while the current scene is still loaded. The reset comes first: the last run's score
+        // was already sent on the way to the menu.
         SceneManager.LoadScene(1, LoadSceneMode.Single);
-        OnLevelLoad();
         gm.distancePassed = 0;
+        OnLevelLoad();
         Audio.Instance.PlaySound(SourceStream.First, AudioType.BG, 1);
         QuestsManager.Instance.StartQuest();
     }

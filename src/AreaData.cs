@@ -1,0 +1,7 @@
+/// <summary>
+/// What SwipeDetector.OnTouch reports.
+/// </summary>
+public struct AreaData
+{
+    public TouchArea Area;
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Which scene a UIController drives.
+/// </summary>
+public enum UIFunction
+{
+    Menu,
+    Game
+}
