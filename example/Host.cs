@@ -173,8 +173,9 @@ public static class Host
                     Console.WriteLine(name + " at " + sphere.transform.position);
                     break;
                 case Renderer renderer:
+                    // Adding 0 prints -0 as 0.
                     foreach (var property in renderer.sharedMaterial.floats)
-                        Console.WriteLine(name + ": " + property.Key + " = " + property.Value.ToString("0.###"));
+                        Console.WriteLine(name + ": " + property.Key + " = " + (property.Value + 0f).ToString("0.###"));
                     break;
             }
         }

@@ -47,6 +47,9 @@ public abstract class GameTest : IDisposable
         return output.ToString().Substring(mark);
     }
 
+    /// <summary>All that was printed since the test began.</summary>
+    protected string Printed => output.ToString();
+
     protected static T Find<T>(string name) where T : Behaviour => Host.Find<T>(name);
 
     protected static GameManager Game => GameManager.Instance;
