@@ -43,6 +43,9 @@ public class TimeScaleController : MonoBehaviour
     public void ResetTimeScale()
     {
         lastTimeScale = 1f;
+        // GameManager relies on this before its scaled wait, and the pause menu's way out leaves
+        // the time scale at 0.
+        Time.timeScale = lastTimeScale;
         delay = 0;
     }
 

@@ -279,6 +279,7 @@ public class RunTests : GameTest
         int first = Mathf.RoundToInt(Game.distancePassed);
         Assert.Equal("Menu", SceneName);
         Assert.Equal(first.ToString(), Find<Text>("Score").text);
+        Assert.Equal(1f, Time.timeScale);
 
         Run("click Play");
         Crash();

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended }
+    public enum TouchPhase { Began, Moved, Ended = 3 }
 
     public enum KeyCode { UpArrow = 273, DownArrow = 274 }
 

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, DontSave = 52 }
+    public enum HideFlags { DontSave = 52 }
 
     public class Object
     {

@@ -44,7 +44,6 @@ namespace UnityEngine
 
         public Color GetColor(string name) => colors.TryGetValue(name, out var color) ? color : default;
         public void SetColor(string name, Color value) => colors[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out var value) ? value : 0f;
         public void SetFloat(string name, float value) => floats[name] = value;
         public void SetFloat(int nameID, float value) => SetFloat(Shader.PropertyName(nameID), value);
     }

@@ -13,11 +13,7 @@ namespace UnityEngine
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
 
-        public Transform parent
-        {
-            get => parentTransform;
-            set => SetParent(value);
-        }
+        public Transform parent => parentTransform;
 
         public Vector3 position
         {
@@ -34,8 +30,6 @@ namespace UnityEngine
         public Transform GetChild(int index) => children[index];
 
         internal void RemoveChild(Transform child) => children.Remove(child);
-
-        public void SetParent(Transform parent) => SetParent(parent, true);
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
