@@ -145,6 +145,8 @@ public static class Host
         foreach (var root in Engine.Roots) Show(root);
     }
 
+    static string Alpha(Graphic graphic) => graphic.color.a < 1f ? " (alpha " + graphic.color.a.ToString("0.00") + ")" : "";
+
     static void Show(GameObject go)
     {
         if (!go.activeSelf) return;
@@ -155,7 +157,7 @@ public static class Host
             switch (c)
             {
                 case Text text:
-                    Console.WriteLine(name + ": \"" + text.text + "\"" + (text.color.a < 1f ? " (alpha " + text.color.a.ToString("0.00") + ")" : ""));
+                    Console.WriteLine(name + ": \"" + text.text + "\"" + Alpha(text));
                     break;
                 case Button _:
                     Console.WriteLine("[" + name + "]");
@@ -166,8 +168,8 @@ public static class Host
                 case Dropdown dropdown:
                     Console.WriteLine(name + ": " + dropdown.options[dropdown.value].text);
                     break;
-                case Image image when image.fillAmount < 1f:
-                    Console.WriteLine(name + " fill " + image.fillAmount.ToString("0.00"));
+                case Image image when image.fillAmount < 1f || image.color.a < 1f:
+                    Console.WriteLine(name + (image.fillAmount < 1f ? " fill " + image.fillAmount.ToString("0.00") : "") + Alpha(image));
                     break;
                 case SphereCollider sphere:
                     Console.WriteLine(name + " at " + sphere.transform.position);

@@ -301,7 +301,7 @@ public class RunTests : GameTest
         Assert.Equal(500, Profile.Instance.Exp);
         Assert.Equal(100 + 2, Profile.Instance.Cash);
         Assert.True(Game.skinsInfo[3].isUnlocked);
-        Run("wait 1");
+        Assert.Contains("QuestBackground (alpha 0.", Run("wait 1", "show"));
         Assert.True(Find<Image>("QuestBackground").color.a > 0.3f);
         Assert.True(Find<Image>("QuestText").transform.localScale.x > 1.1f);
 
