@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class Host
 {
-    public const string Commands = "click NAME, tap X Y, swipe X1 Y1 X2 Y2, key KEY FRAMES, slider NAME VALUE, pick NAME INDEX, wait SECONDS, show, scene NAME";
+    const string Commands = "click NAME, tap X Y, swipe X1 Y1 X2 Y2, key KEY FRAMES, slider NAME VALUE, pick NAME INDEX, wait SECONDS, show, scene NAME";
 
     class CommandException : Exception
     {
