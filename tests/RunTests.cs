@@ -24,17 +24,21 @@ public class RunTests : GameTest
     static PipeItem Place(int prefab, float ahead, int place = 0)
     {
         Pipe pipe = Pipe;
-        for (int i = pipe.transform.childCount - 1; i >= 0; i--) UnityEngine.Object.Destroy(pipe.transform.GetChild(i).gameObject);
+        Clear();
         var item = UnityEngine.Object.Instantiate(pipe.GetComponent<RandomPlacer>().itemPrefabs[prefab]);
         item.Position(pipe, (ahead - pipe.transform.position.z) / (Mathf.Deg2Rad * pipe.curveRadius), place * 360f / pipe.pipeSegmentCount);
         return item;
     }
 
+    static void Clear()
+    {
+        for (int i = Pipe.transform.childCount - 1; i >= 0; i--) UnityEngine.Object.Destroy(Pipe.transform.GetChild(i).gameObject);
+    }
+
     /// <summary>Clears the pipe; from now on it gets items that neither crash the run nor give cash.</summary>
     static void Harmless()
     {
-        Place(0, 0f);
-        UnityEngine.Object.Destroy(Pipe.transform.GetChild(0).gameObject);
+        Clear();
         var plain = new GameObject("Plain", typeof(PipeItem), typeof(SphereCollider));
         Engine.Prefab(plain);
         Pipe.GetComponent<RandomPlacer>().itemPrefabs = new[] { plain.GetComponent<PipeItem>(), plain.GetComponent<PipeItem>(), plain.GetComponent<PipeItem>() };
