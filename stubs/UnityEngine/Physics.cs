@@ -73,7 +73,7 @@ namespace UnityEngine
             foreach (var (a, b) in entered)
             {
                 Engine.Trigger(a, b);
-                if (!a.destroyed) Engine.Trigger(b, a);
+                Engine.Trigger(b, a);
             }
         }
     }
