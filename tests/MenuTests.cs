@@ -97,6 +97,22 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void LeavingTheSkinPanelByATabDropsTheBrowsedSkin()
+    {
+        SecurePlayerPrefs.SetInt("Ruby", 1);
+        SecurePlayerPrefs.SetInt("SelectedSkin", 1);
+        Start();
+        string shop = Run("click Skins", "click Next", "click Shop", "show");
+        Assert.Contains("Ruby(Clone) at", shop);
+        Assert.DoesNotContain("Emerald(Clone)", shop);
+
+        string menu = Run("click Shop", "show");
+        Assert.Contains("[Play]", menu);
+        Assert.DoesNotContain("[Play2]", menu);
+        Assert.Contains("SkinName: \"Ruby\"", Run("click Skins", "show"));
+    }
+
+    [Fact]
     public void UnlockingASkinTakesItsCostOnlyWhenTheCashIsThere()
     {
         SecurePlayerPrefs.SetInt("cash", 499);
