@@ -367,6 +367,9 @@ public class UIController : MonoBehaviour
         }
         else
         {
+            // Forgetting the loaded panel makes the LoadUI calls below take the switching branch
+            // rather than come back here.
+            loadedUI = -1;
             // Pressing the tab of the panel already open returns to the menu.
             if (goUI.activeSelf)
             {

@@ -70,6 +70,17 @@ public class MenuTests : GameTest
         Assert.Contains("sound: panel_close", Run("click Shop"));
         Assert.Contains("[Play]", Run("show"));
         Assert.Equal("shop", Find<Image>("Shop").sprite.name);
+
+        // Closing settings while the menu is loaded keeps the menu; a loaded panel hidden from
+        // outside opens again on its tab.
+        var ui = Find<UIController>("Canvas");
+        ui.CloseSettingsUI();
+        Assert.Contains("[Play]", Run("show"));
+        GameObject stats = FindIn(Find<Button>("Stats").transform.parent, "StatsPanel");
+        Run("click Stats");
+        ui.ShowHideUI(stats);
+        Run("click Stats");
+        Assert.True(stats.activeSelf);
     }
 
     [Fact]
