@@ -30,7 +30,7 @@ public class UIInput : MonoBehaviour
     private void OnDisable()
     {
         // The slider is saved on every disable but read back only when swipe is selected.
-        DataController.Instance.SaveData("swipeSens", swipeSens.GetComponentInChildren<Slider>().value);
+        DataController.Instance.SaveData("swipeSens", swipeSens.GetComponentInChildren<Slider>(true).value);
     }
 
     private void Start()

@@ -194,6 +194,10 @@ public class MenuTests : GameTest
         Run("click Settings", "pick InputDropdown 1");
         Assert.Equal(SwipeDetector.InputType.TOUCH, SwipeDetector.inputType);
         Assert.Equal("TOUCH", SecurePlayerPrefs.GetString("StoredInputType"));
+
+        // Closed in tap mode, with the sensitivity panel hidden, settings still keep the slider.
+        Run("slider Sensitivity 35", "click InputType", "click Settings");
+        Assert.Equal(35f, SecurePlayerPrefs.GetFloat("swipeSens"));
     }
 
     [Fact]

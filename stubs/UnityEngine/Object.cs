@@ -76,12 +76,13 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        /// <summary>Depth first through this object and all its children, inactive ones included.</summary>
-        public T GetComponentInChildren<T>()
+        /// <summary>Depth first through this object and its children; as in Unity, inactive ones
+        /// only with includeInactive.</summary>
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            T found = GetComponent<T>();
+            T found = includeInactive || activeInHierarchy ? GetComponent<T>() : default;
             for (int i = 0; found == null && i < transform.childCount; i++)
-                found = transform.GetChild(i).gameObject.GetComponentInChildren<T>();
+                found = transform.GetChild(i).gameObject.GetComponentInChildren<T>(includeInactive);
             return found;
         }
 
@@ -105,7 +106,7 @@ namespace UnityEngine
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 
         internal Component Copy() => (Component)MemberwiseClone();
     }
