@@ -68,21 +68,21 @@ public class AngleCheck : MonoBehaviour
                                 cameraTransform.localRotation.y +
                                 (Mathf.Abs(hitLeft.normal.z) * delta),
                                 cameraTransform.localRotation.z
-                                )), Time.time * speed);
+                                )), Time.deltaTime * speed);
                     }
                     else
                     {
-                        cameraTransform.localRotation = Quaternion.Slerp(cameraTransform.localRotation, Quaternion.Euler(Vector3.zero), Time.time * speed);
+                        cameraTransform.localRotation = Quaternion.Slerp(cameraTransform.localRotation, Quaternion.Euler(Vector3.zero), Time.deltaTime * speed);
                     }
                 }
                 else
                 {
-                    cameraTransform.localRotation = Quaternion.Slerp(cameraTransform.localRotation, Quaternion.Euler(Vector3.zero), Time.time * speed);
+                    cameraTransform.localRotation = Quaternion.Slerp(cameraTransform.localRotation, Quaternion.Euler(Vector3.zero), Time.deltaTime * speed);
                 }
             }
             else
             {
-                cameraTransform.localRotation = Quaternion.Slerp(cameraTransform.localRotation, Quaternion.Euler(Vector3.zero), Time.time * speed);
+                cameraTransform.localRotation = Quaternion.Slerp(cameraTransform.localRotation, Quaternion.Euler(Vector3.zero), Time.deltaTime * speed);
             }
         }
 
@@ -108,21 +108,21 @@ public class AngleCheck : MonoBehaviour
                                 cameraTransform.localRotation.y -
                                 (Mathf.Abs(hitRight.normal.z) * delta),
                                 cameraTransform.localRotation.z
-                                )), Time.time * speed);
+                                )), Time.deltaTime * speed);
                     }
                     else
                     {
-                        cameraTransform.localRotation = Quaternion.Slerp(cameraTransform.localRotation, Quaternion.Euler(Vector3.zero), Time.time * speed);
+                        cameraTransform.localRotation = Quaternion.Slerp(cameraTransform.localRotation, Quaternion.Euler(Vector3.zero), Time.deltaTime * speed);
                     }
                 }
                 else
                 {
-                    cameraTransform.localRotation = Quaternion.Slerp(cameraTransform.localRotation, Quaternion.Euler(Vector3.zero), Time.time * speed);
+                    cameraTransform.localRotation = Quaternion.Slerp(cameraTransform.localRotation, Quaternion.Euler(Vector3.zero), Time.deltaTime * speed);
                 }
             }
             else
             {
-                cameraTransform.localRotation = Quaternion.Slerp(cameraTransform.localRotation, Quaternion.Euler(Vector3.zero), Time.time * speed);
+                cameraTransform.localRotation = Quaternion.Slerp(cameraTransform.localRotation, Quaternion.Euler(Vector3.zero), Time.deltaTime * speed);
             }
         }
 

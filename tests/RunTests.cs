@@ -78,11 +78,14 @@ public class RunTests : GameTest
         Play();
         Harmless();
         float start = Pipe.transform.position.z;
-        Run("wait 1");
+        Run("wait 0.1");
+        float early = Root("CameraRig").transform.localRotation.y;
+        Run("wait 0.9");
         Assert.InRange(Game.distancePassed, 5f, 5.5f);
         Assert.Equal(start - Game.distancePassed + 0.1f, Pipe.transform.position.z, 1);
         Assert.Equal(-1f, Root("Player").transform.position.y, 1);
-        Assert.NotEqual(0f, Root("CameraRig").transform.localRotation.y);
+        // The camera eases into the tilt: a tenth of a second in, less than a third of the way.
+        Assert.InRange(early, 0.001f, Root("CameraRig").transform.localRotation.y / 3);
 
         int passed = 0;
         for (float z = Pipe.transform.position.z, i = 0; passed < 2 && i < 200; z = Pipe.transform.position.z, i++)
