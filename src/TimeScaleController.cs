@@ -13,6 +13,7 @@ public class TimeScaleController : MonoBehaviour
     private float timeScale = 0.05f;
 
     private float lastTimeScale = 1f;
+    private float startTimeDelay;
     private int delay;
     private bool timeScaleStatus;
 
@@ -38,6 +39,7 @@ public class TimeScaleController : MonoBehaviour
         // A single iterator instance is kept so StopCoroutine and a later StartCoroutine resume
         // the same loop rather than restarting it.
         coroutine = IncreaseTimeScale();
+        startTimeDelay = timeDelay;
     }
 
     public void ResetTimeScale()
@@ -47,6 +49,7 @@ public class TimeScaleController : MonoBehaviour
         // the time scale at 0.
         Time.timeScale = lastTimeScale;
         delay = 0;
+        timeDelay = startTimeDelay;
     }
 
     public void StartIncreaseTimeScale()
