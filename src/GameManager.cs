@@ -196,7 +196,8 @@ public class GameManager : MonoBehaviour
     {
         GameObject[] _array = array;
 
-        for (int i = 1; i < _array.Length - 1; i++)
+        for (int pass = 1; pass < _array.Length; pass++)
+        for (int i = 0; i < _array.Length - 1; i++)
         {
             if (array[i].GetComponent<SkinSettings>().Cost > array[i + 1].GetComponent<SkinSettings>().Cost)
             {
