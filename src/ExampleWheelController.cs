@@ -20,7 +20,7 @@ public class ExampleWheelController : MonoBehaviour
         m_Rigidbody.maxAngularVelocity = 100f;
     }
 
-    void Update()
+    void FixedUpdate()
     {
         if (Input.GetKey(KeyCode.UpArrow))
         {
