@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class AngleCheck : MonoBehaviour
 {
-    #region Fetures
+    #region Features
 
     [SerializeField] private float delta = 10f;
     [SerializeField] private float speed = 10f;

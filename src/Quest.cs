@@ -56,19 +56,18 @@ public class Quest : MonoBehaviour
     private void UpdateLocal()
     {
         LocalizeQuest(LocalizationManagement.instance.LocalizationLoaded);
-        ReplaceDescritopnTextInfo();
+        ReplaceDescriptionTextInfo();
     }
 
     private void LocalizeQuest(LocalizationLanguage language)
     {
         var array = GetComponent<QuestLocalization>().questDescription;
-            var local = array;
 
-            foreach (var VARIABLE in local)
+            foreach (var localizedText in array)
             {
-                if (VARIABLE.language.Equals(language))
+                if (localizedText.language.Equals(language))
                 {
-                    description = VARIABLE.text;
+                    description = localizedText.text;
 
                     return;
                 }
@@ -76,7 +75,7 @@ public class Quest : MonoBehaviour
         description = "Localization not found";
     }
         
-    private void ReplaceDescritopnTextInfo()
+    private void ReplaceDescriptionTextInfo()
     {
         var endIndex = description.IndexOf(' ');
         description = description.Insert(endIndex, " " + scoreAmount+" ");

@@ -5,7 +5,7 @@ public class RandomPlacer : PipeItemGenerator
 	public PipeItem[] itemPrefabs;
 
 	int currentPipe;
-	int cointCount;
+	int coinCount;
 	int barrierCurrentVal =2;
 	int coinDelay = 2;
 
@@ -31,14 +31,14 @@ public class RandomPlacer : PipeItemGenerator
 		{
 			int tempItemIndex = Random.Range(0, itemPrefabs.Length);
 
-			if (tempItemIndex == 2 && cointCount < coinDelay)
+			if (tempItemIndex == 2 && coinCount < coinDelay)
 			{
-				cointCount++;
+				coinCount++;
 			}
 			else
 			{
 				itemAttempt = tempItemIndex;
-				cointCount = 0;
+				coinCount = 0;
 			}
 		}
 
