@@ -194,10 +194,8 @@ public class GameManager : MonoBehaviour
 
     private GameObject[] BubbleSort(GameObject[] array)
     {
-        GameObject[] _array = array;
-
-        for (int pass = 1; pass < _array.Length; pass++)
-        for (int i = 0; i < _array.Length - 1; i++)
+        for (int pass = 1; pass < array.Length; pass++)
+        for (int i = 0; i < array.Length - 1; i++)
         {
             if (array[i].GetComponent<SkinSettings>().Cost > array[i + 1].GetComponent<SkinSettings>().Cost)
             {
@@ -207,7 +205,7 @@ public class GameManager : MonoBehaviour
             }
         }
 
-        return _array;
+        return array;
     }
 
     private void ColorShift()

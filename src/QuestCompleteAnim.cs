@@ -21,7 +21,7 @@ public class QuestCompleteAnim : MonoBehaviour
         var seq = new TweenParams().SetLoops(2, LoopType.Yoyo).SetEase(Ease.InOutSine);
         questBackground.DOFade(1,1.5f).SetAs(seq);
         questText.DOFade(1,1.5f).SetAs(seq);
-        var rect = questText.GetComponent<RectTransform>().DOScale(new Vector3(1.7f,1.7f,1.7f),1.5f).SetAs(seq);
+        questText.GetComponent<RectTransform>().DOScale(new Vector3(1.7f,1.7f,1.7f),1.5f).SetAs(seq);
     }
     
 }

@@ -34,11 +34,8 @@ public class UIAudio : MonoBehaviour
     /// </summary>
     public void TurnOnOff(int type)
     {
-        Button btn;
-
         if (type == 0)
         {
-            btn = buttons[0];
             if (bg_btn_status)
             {
                 sources[0].volume = 1f;
@@ -53,7 +50,6 @@ public class UIAudio : MonoBehaviour
         }
         else
         {
-            btn = buttons[1];
             if (effect_btn_status)
             {
                 sources[1].volume = 1f;

@@ -127,12 +127,12 @@ public class UIController : MonoBehaviour
         {
             // maxValue is set before value because Slider clamps value to its current range; with
             // the order swapped, Exp would be cut to the old maximum.
-            playerExp.maxValue = (float)playerProfile.ExpAmount;
+            playerExp.maxValue = playerProfile.ExpAmount;
             OnMenuLoaded();
             score.text = gm.Score.ToString();
             bestScore.text = gm.BestScore.ToString();
             playerLevel.text = playerProfile.Level.ToString();
-            playerExp.value = (float)playerProfile.Exp;
+            playerExp.value = playerProfile.Exp;
         }
         else if(uIFunction == UIFunction.Game)
         {
